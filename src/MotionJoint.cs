@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Xml;
+
+public class MotionJoint {
+	
+	//コンストラクタ
+    public MotionJoint () {
+        init();
+    }
+	public string bindName{ set; get; }
+	public System.Collections.Generic.List<MotionCurve> curves{ set; get; }
+	
+	//initメソッド
+	private void init(){
+		bindName = string.Empty;
+		curves = new System.Collections.Generic.List<MotionCurve>();
+    }
+	
+	//クローン
+	public MotionJoint clone(){
+		MotionJoint joint = new MotionJoint();
+		joint.bindName = bindName;
+		// Curves are shared, not copied, so changing a clone's curve list or keys also changes the
+		// source joint.
+		joint.curves = curves;
+		return joint;
+	}
+    //jarをxmlから解析して入れる
+    public MotionJoint readJointXml(XmlElement jointElement){
+        bindName = jointElement.GetAttribute("bind_name");
+		
+        // Every child of the joint element is read as one curve; non-element children such as
+        // comments would fail the cast.
+        jointElement = (XmlElement)jointElement.FirstChild;
+		
+        for (; jointElement!=null; jointElement = (XmlElement)(jointElement.NextSibling)) {
+			MotionCurve curve = new MotionCurve();
+            curve = curve.readCurveXml(jointElement);
+            curves.Add( curve );
+        }
+		
+        return this;
+	}
+	//デバック用の表示
+	public void dumpMotionJoint(){ 
+        string info = "bindName : " + bindName;
+        info += "\n";
+        info += "curves : " + curves.Count;
+        info += "\n";
+        RaLogUtil.debugLog(info);
+	}
+	
+}
