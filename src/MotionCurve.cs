@@ -38,16 +38,16 @@ public class MotionCurve {
 		
 		// Both tangents are halved before use, so a tangent of 2 contributes a slope of 1 across
 		// the span.
-		float t_0 = t1 / 2;
-		float s_0 = t0 / 2;
+		float t_0 = t0 / 2;
+		float s_0 = t1 / 2;
 		
 		// t is the 0..1 fraction of the span; with keys at 10 and 20, position 15 gives t = 0.5.
 		double t = ((double)position - p0.x) / (p1.x - p0.x);
 		double t2 = t * t;
 		double t3 = t2 * t;
 		
-		// The cubic term uses t_0 (the halved in-tangent) for the linear coefficient, so the
-		// out-tangent of the first key only enters through the t2 and t3 terms.
+		// t_0 (the first key's halved out-tangent) leads the linear term, and s_0 (the second
+		// key's halved in-tangent) sets the slope at the end.
 		float ret = (float)(
 			 (2 * p0.y - 2 * p1.y + t_0 + s_0) * t3 +
 			 (-3 * p0.y + 3 * p1.y - 2 * t_0 - s_0) * t2 +
