@@ -1,11 +1,16 @@
 using UnityEngine;
 public class AdMobActivity {
 
+	private static AndroidJavaClass s_PluginClass = null;
+
 	private static AndroidJavaClass GetPluginClass()
 	{
-		// A new Java class handle is created on every call, so no plugin state is cached on the C#
-		// side.
-		return new AndroidJavaClass("jp.co.talroto.AdmobJava.AdmobController");
+		// The Java class handle is made once and kept, so calls each frame make no new native
+		// references.
+		if (s_PluginClass == null) {
+			s_PluginClass = new AndroidJavaClass("jp.co.talroto.AdmobJava.AdmobController");
+		}
+		return s_PluginClass;
 	}
 
 	public static void initAds(string value)

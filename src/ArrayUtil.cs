@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 public class ArrayUtil : MonoBehaviour {
 
@@ -24,7 +25,7 @@ public class ArrayUtil : MonoBehaviour {
 		} else {
 			float[] resultList = new float[length];
 			for(int i = 0; i < temp.Length ; i++){
-				resultList[i] = float.Parse(temp[i]);
+				resultList[i] = float.Parse(temp[i], CultureInfo.InvariantCulture);
 			}
 			return resultList;
 		}

@@ -31,8 +31,8 @@ public class HashtableUtil : MonoBehaviour
 			if (emmb.Key.ToString().Equals (keyName)) {
 				return true;
 			}
-			// Only values of exact type Hashtable are searched; keys match by ToString text.
-			if (emmb.Value.GetType () == typeof(Hashtable)) {
+			// Only non-null values of exact type Hashtable are searched; keys match by ToString text.
+			if (emmb.Value != null && emmb.Value.GetType () == typeof(Hashtable)) {
 				var ht = (Hashtable)emmb.Value;
 				if (getHastableValue (ht, keyName)) {
 					return true;
@@ -53,7 +53,7 @@ public class HashtableUtil : MonoBehaviour
 					// The table actually holding the key, possibly a nested one.
 					return spriteHt;
 				}
-				if (emmb.Value.GetType () == typeof(Hashtable)) {
+				if (emmb.Value != null && emmb.Value.GetType () == typeof(Hashtable)) {
 					var ht = (Hashtable)emmb.Value;
 					var found = getHastableOfKey (ht, keyName);
 					if (found != null) {

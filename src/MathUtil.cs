@@ -4,6 +4,9 @@ using UnityEngine;
 //数学常用方法
 public class MathUtil
 {
+	// 一つの乱数生成器を使い回す（続けて作ると同じ時刻の種になり、同じ値が続くため）
+	private static System.Random s_Random = new System.Random();
+
 	public MathUtil ()
 	{
 	}
@@ -11,7 +14,7 @@ public class MathUtil
 	//产生随机整数
 	public static int generateRandumInt()
 	{
-		System.Random r = new System.Random();
+		System.Random r = s_Random;
 		int a = r.Next();
 		return a;
 	}
@@ -23,7 +26,7 @@ public class MathUtil
 	}	
 	public static int generateRandumInt(int min,int max)
 	{
-		System.Random r = new System.Random();
+		System.Random r = s_Random;
 		// Next also excludes max; min equal to max gives min.
 		int a = r.Next(min,max);
 		return a;

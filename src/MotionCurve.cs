@@ -157,13 +157,13 @@ public class MotionCurve {
         curveId = int.Parse(evalute);
 		
         //key読む
-        curveElement = (XmlElement)curveElement.FirstChild;
-        // Walks a fixed element path (first child three times, then two siblings) to reach the key
-        // text; a different layout throws on the cast or null access.
-        curveElement = (XmlElement)curveElement.FirstChild;
-        curveElement = (XmlElement)curveElement.FirstChild;
-        curveElement = (XmlElement)(curveElement.NextSibling);
-        curveElement = (XmlElement)(curveElement.NextSibling);
+        curveElement = (XmlElement)curveElement.SelectSingleNode("*");
+        // Walks a fixed element path (first child element three times, then two sibling elements,
+        // past comments) to reach the key text; a different layout throws on the null access.
+        curveElement = (XmlElement)curveElement.SelectSingleNode("*");
+        curveElement = (XmlElement)curveElement.SelectSingleNode("*");
+        curveElement = (XmlElement)curveElement.SelectSingleNode("following-sibling::*");
+        curveElement = (XmlElement)curveElement.SelectSingleNode("following-sibling::*");
         string keyStr = curveElement.InnerText.ToString();
         // Keys are stored flat as groups of five space-separated tokens; a trailing partial group
         // throws during parsing.

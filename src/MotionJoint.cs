@@ -30,13 +30,10 @@ public class MotionJoint {
     public MotionJoint readJointXml(XmlElement jointElement){
         bindName = jointElement.GetAttribute("bind_name");
 		
-        // Every child of the joint element is read as one curve; non-element children such as
-        // comments would fail the cast.
-        jointElement = (XmlElement)jointElement.FirstChild;
-		
-        for (; jointElement!=null; jointElement = (XmlElement)(jointElement.NextSibling)) {
+        // Every child element of the joint is read as one curve; comments and text are skipped.
+        foreach (XmlElement curveElement in jointElement.SelectNodes("*")) {
 			MotionCurve curve = new MotionCurve();
-            curve = curve.readCurveXml(jointElement);
+            curve = curve.readCurveXml(curveElement);
             curves.Add( curve );
         }
 		

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One keyframe, parsed from five tokens: position, value, in tangent, out tangent, and
@@ -35,10 +36,10 @@ public class MotionKey {
 			     
     //キーの値をセットする
     public MotionKey readKeyArray(string[] keyArray,int startIndex){
-        position = float.Parse(keyArray[startIndex]);
-        paramValue = float.Parse(keyArray[startIndex+1]);
-        tangentIn = float.Parse(keyArray[startIndex+2]);
-        tangentOut = float.Parse(keyArray[startIndex+3]);
+        position = float.Parse(keyArray[startIndex], CultureInfo.InvariantCulture);
+        paramValue = float.Parse(keyArray[startIndex+1], CultureInfo.InvariantCulture);
+        tangentIn = float.Parse(keyArray[startIndex+2], CultureInfo.InvariantCulture);
+        tangentOut = float.Parse(keyArray[startIndex+3], CultureInfo.InvariantCulture);
 		
         string isStepStr = keyArray[startIndex+4];
         // Only the exact token "Smooth" enables interpolation; any other type, including different

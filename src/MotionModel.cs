@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class MotionModel {
 	
@@ -42,9 +43,9 @@ public class MotionModel {
         modelName = motionElement.GetAttribute("name");
         MotionValue val = new MotionValue();
 		
-        val.maxPositon = float.Parse(motionElement.GetAttribute("max_position"));
-        val.minPositon = float.Parse(motionElement.GetAttribute("min_position"));
-        val.animeFrame = float.Parse(motionElement.GetAttribute("anime_frame"));
+        val.maxPositon = float.Parse(motionElement.GetAttribute("max_position"), CultureInfo.InvariantCulture);
+        val.minPositon = float.Parse(motionElement.GetAttribute("min_position"), CultureInfo.InvariantCulture);
+        val.animeFrame = float.Parse(motionElement.GetAttribute("anime_frame"), CultureInfo.InvariantCulture);
         // １フレームで条件値をどれだけ進めるのか
         val.deltaValue = ( val.maxPositon - val.minPositon ) / val.animeFrame;
 		
@@ -68,11 +69,10 @@ public class MotionModel {
 		
         m_ValueArray.Add(val);
 		
-        // Every child element of the motion is read as one joint.
-        motionElement = (XmlElement)motionElement.FirstChild;
-        for (; motionElement!=null; motionElement = (XmlElement)motionElement.NextSibling) {
+        // Every child element of the motion is read as one joint; comments and text are skipped.
+        foreach (XmlElement jointElement in motionElement.SelectNodes("*")) {
 			MotionJoint joint = new MotionJoint();
-            joint = joint.readJointXml(motionElement);
+            joint = joint.readJointXml(jointElement);
             m_JointArray.Add( joint );
         }
 		

@@ -463,11 +463,13 @@ public class PMNumberManager : PMOneDrawMeshManagerBase
 
 				foreach( SpriteMeshParam smp in epp.spmParam ){
 					// Sprite slots go back to each image's free stack. Vertex data stays in place,
-					// and only the triangle rebuild hides it.
+					// and clearing the image's triangles below hides it.
 					aobj.freeSpriteIndex.Push( smp.spriteIndex );
 				}
 			}
 			elem.Value.Clear();
+			// update only rebuilds images that still have effects, so the emptied mesh is cleared here.
+			m_AnimObjData[ elem.Key ].meshFilter.sharedMesh.triangles = new int[0];
 		}
 	}
 	

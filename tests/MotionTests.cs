@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -83,6 +85,24 @@ public class MotionTests : IDisposable
 		MotionValue still = Read(XML.Replace("enable='1' edge_type='1'", "enable='0' edge_type='0'")).m_ValueArray[0];
 		Assert.True(still.paused);
 		Assert.False(still.looped);
+
+		// 子要素の前にあるコメントは読み飛ばす。
+		MotionModel commented = Read(Regex.Replace(XML, "<(?=[jcakp])", "<!-- x --><"));
+		Assert.Equal(2, Assert.Single(Assert.Single(commented.m_JointArray).curves).keys.Count);
+
+		// 小数点がカンマの端末でも、XMLの小数はピリオドで読む。
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			MotionModel decimals = Read(XML.Replace("max_position='10'", "max_position='10.5'").Replace("10 20 0 0", "10 20.5 0 0"));
+			Assert.Equal(10.5f, decimals.m_ValueArray[0].maxPositon);
+			Assert.Equal(20.5f, decimals.m_JointArray[0].curves[0].keys[1].paramValue);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

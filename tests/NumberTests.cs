@@ -78,6 +78,8 @@ public class NumberTests
 		Assert.Equal(70 * 4, ImageMesh().vertices.Length);
 
 		manager.removeAll();
+		manager.update(0f);
+		Assert.Empty(ImageMesh().triangles);
 		for (int i = 0; i < 35; i++)
 		{
 			manager.add("hit", new Vector2(0f, 0f), 0f, 1f);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Text;
 using Xunit;
 
@@ -14,6 +15,17 @@ public class UtilTests
 		Assert.Equal(new int[] { 1, 2, 3 }, (int[])ArrayUtil.convertNumberArray("1,2,3", "int"));
 		Assert.Equal(new float[] { 1.5f, 2f }, (float[])ArrayUtil.convertNumberArray("1.5,2", "float"));
 		Assert.Throws<FormatException>(() => ArrayUtil.convertNumberArray("1,,3", "int"));
+
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(new float[] { 1.5f, 2f }, (float[])ArrayUtil.convertNumberArray("1.5,2", "float"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
@@ -57,7 +69,7 @@ public class UtilTests
 	public void NestedKeySearchFindsTheHoldingTable()
 	{
 		Hashtable inner = new Hashtable { { "deep", 1 } };
-		Hashtable outer = new Hashtable { { "top", 0 }, { "child", inner } };
+		Hashtable outer = new Hashtable { { "top", 0 }, { "child", inner }, { "empty", null } };
 		Assert.True(HashtableUtil.getHastableValue(outer, "deep"));
 		Assert.False(HashtableUtil.getHastableValue(outer, "none"));
 		Assert.Same(inner, HashtableUtil.getHastableOfKey(outer, "deep"));
