@@ -13,9 +13,9 @@ public class UtilTests
 	public void ConvertNumberArrayPicksIntOrFloatAndThrowsOnABadPiece()
 	{
 		Assert.Equal(new int[] { 1, 2, 3 }, (int[])ArrayUtil.convertNumberArray("1,2,3", "int"));
-		Assert.Equal(new float[] { 1.5f, 2f }, (float[])ArrayUtil.convertNumberArray("1.5,2", "float"));
 		Assert.Throws<FormatException>(() => ArrayUtil.convertNumberArray("1,,3", "int"));
 
+		// 小数点がカンマの端末でも、ピリオドの小数を読む。
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
