@@ -27,13 +27,13 @@ public class HashtableUtil : MonoBehaviour
 	{
 		foreach (var obj in spriteHt) {
 		if (obj.GetType() == typeof(System.Collections.DictionaryEntry)) {
-			var emmb = (System.Collections.DictionaryEntry)obj;
-			if (emmb.Key.ToString().Equals (keyName)) {
+			var entry = (System.Collections.DictionaryEntry)obj;
+			if (entry.Key.ToString().Equals (keyName)) {
 				return true;
 			}
 			// Only non-null values of exact type Hashtable are searched; keys match by ToString text.
-			if (emmb.Value != null && emmb.Value.GetType () == typeof(Hashtable)) {
-				var ht = (Hashtable)emmb.Value;
+			if (entry.Value != null && entry.Value.GetType () == typeof(Hashtable)) {
+				var ht = (Hashtable)entry.Value;
 				if (getHastableValue (ht, keyName)) {
 					return true;
 				}
@@ -48,13 +48,13 @@ public class HashtableUtil : MonoBehaviour
 	{
 		foreach (var obj in spriteHt) {
 			if (obj.GetType() == typeof(System.Collections.DictionaryEntry)) {
-				var emmb = (System.Collections.DictionaryEntry)obj;
-				if (emmb.Key.ToString().Equals (keyName)) {
+				var entry = (System.Collections.DictionaryEntry)obj;
+				if (entry.Key.ToString().Equals (keyName)) {
 					// The table actually holding the key, possibly a nested one.
 					return spriteHt;
 				}
-				if (emmb.Value != null && emmb.Value.GetType () == typeof(Hashtable)) {
-					var ht = (Hashtable)emmb.Value;
+				if (entry.Value != null && entry.Value.GetType () == typeof(Hashtable)) {
+					var ht = (Hashtable)entry.Value;
 					var found = getHastableOfKey (ht, keyName);
 					if (found != null) {
 						return found;

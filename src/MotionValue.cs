@@ -74,16 +74,16 @@ public class MotionValue {
 	}
 	//タイマーにセット
 	public void setMotionTimer(){
-		MotionTimer cerlerpAnime = (GameObject.Find("Main Camera")).GetComponent<MotionTimer>();
-		cerlerpAnime.addMotionValue(this);
+		MotionTimer motionTimer = (GameObject.Find("Main Camera")).GetComponent<MotionTimer>();
+		motionTimer.addMotionValue(this);
 	}
 	//タイマーから削除
 	public void removeMotionTimer(int index){
 		if(index == MotionValue.INDEX_NONE){
 			return;
 		}
-		MotionTimer cerlerpAnime = (GameObject.Find("Main Camera")).GetComponent<MotionTimer>();
-		cerlerpAnime.removeMotionValArrayAtIndex(index);
+		MotionTimer motionTimer = (GameObject.Find("Main Camera")).GetComponent<MotionTimer>();
+		motionTimer.removeMotionValArrayAtIndex(index);
 	}
     //framePositionの値を進める
     public void updateFramePosition(float deltaTime) {
@@ -120,7 +120,7 @@ public class MotionValue {
         }
 	}
 	//デバック用の表示
-	private void dumpMotionCurve(){ 
+	private void dumpMotionValue(){ 
         string info = "paused : " + paused;
         info += "\n";
         info += "looped : " + looped;

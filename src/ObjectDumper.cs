@@ -11,14 +11,14 @@ public class ObjectDumper : MonoBehaviour
 	{
 		StringBuilder resultSb = new StringBuilder();
 
-		Type lSampleClassType = target.GetType();
+		Type lTargetType = target.GetType();
 
 		// 共通のバインディングフラグ定義
 		BindingFlags lBindingFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
 		// 変数の取得
 		FieldInfo[]
-		lFieldInfos = lSampleClassType.GetFields(lBindingFlags);
+		lFieldInfos = lTargetType.GetFields(lBindingFlags);
 
 		// 変数データの取得
 		foreach (FieldInfo value in lFieldInfos)
@@ -35,13 +35,13 @@ public class ObjectDumper : MonoBehaviour
 	{
 		StringBuilder resultSb = new StringBuilder();
 		StringBuilder headerSb = new StringBuilder();
-		Type lSampleClassType = target.GetType();
+		Type lTargetType = target.GetType();
 
 		// 共通のバインディングフラグ定義
 		BindingFlags lBindingFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
 		// 変数の取得
-		FieldInfo[] lFieldInfos = lSampleClassType.GetFields(lBindingFlags);
+		FieldInfo[] lFieldInfos = lTargetType.GetFields(lBindingFlags);
 
 		// 変数データの取得
 		foreach (FieldInfo value in lFieldInfos)
