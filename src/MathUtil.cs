@@ -14,21 +14,16 @@ public class MathUtil
 	//产生随机整数
 	public static int generateRandumInt()
 	{
-		System.Random r = s_Random;
-		int a = r.Next();
-		return a;
+		return s_Random.Next();
 	}
 	public static int generateRandumInt(int max)
 	{
 		// Range excludes max: 0 to max-1.
-		int a =  UnityEngine.Random.Range (0,max);
-		return a;
+		return UnityEngine.Random.Range (0,max);
 	}	
 	public static int generateRandumInt(int min,int max)
 	{
-		System.Random r = s_Random;
 		// Next also excludes max; min equal to max gives min.
-		int a = r.Next(min,max);
-		return a;
+		return s_Random.Next(min,max);
 	}
 }

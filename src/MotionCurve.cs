@@ -164,7 +164,7 @@ public class MotionCurve {
         curveElement = (XmlElement)curveElement.SelectSingleNode("*");
         curveElement = (XmlElement)curveElement.SelectSingleNode("following-sibling::*");
         curveElement = (XmlElement)curveElement.SelectSingleNode("following-sibling::*");
-        string keyStr = curveElement.InnerText.ToString();
+        string keyStr = curveElement.InnerText;
         // Keys are stored flat as groups of five space-separated tokens; a trailing partial group
         // throws during parsing.
         string[]keyStrArray = keyStr.Split (' ');

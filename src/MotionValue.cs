@@ -74,7 +74,7 @@ public class MotionValue {
 	}
 	//タイマーにセット
 	public void setMotionTimer(){
-		MotionTimer motionTimer = (GameObject.Find("Main Camera")).GetComponent<MotionTimer>();
+		MotionTimer motionTimer = GameObject.Find("Main Camera").GetComponent<MotionTimer>();
 		motionTimer.addMotionValue(this);
 	}
 	//タイマーから削除
@@ -82,7 +82,7 @@ public class MotionValue {
 		if(index == MotionValue.INDEX_NONE){
 			return;
 		}
-		MotionTimer motionTimer = (GameObject.Find("Main Camera")).GetComponent<MotionTimer>();
+		MotionTimer motionTimer = GameObject.Find("Main Camera").GetComponent<MotionTimer>();
 		motionTimer.removeMotionValArrayAtIndex(index);
 	}
     //framePositionの値を進める

@@ -123,9 +123,9 @@ public class ObjectDumper : MonoBehaviour
 		{
 			typeVal = "ArrayList";
 			ArrayList arrays = (ArrayList)tree;
-			sb.Append("ArrayList(" + arrays.ToArray().Length + "){");
+			sb.Append("ArrayList(" + arrays.Count + "){");
 			sb.Append(" [");
-			foreach (object subTree in (ArrayList)tree)
+			foreach (object subTree in arrays)
 			{
 				Parse_kai(subTree, sb, nextDepth, typeVal);
 			}
@@ -137,8 +137,8 @@ public class ObjectDumper : MonoBehaviour
 		{
 			typeVal = "Hashtable";
 			Hashtable hashs = (Hashtable)tree;
-			sb.Append("HashTable(" + hashs.Count.ToString() + "){\n");
-			foreach (DictionaryEntry subTree in (Hashtable)tree)
+			sb.Append("HashTable(" + hashs.Count + "){\n");
+			foreach (DictionaryEntry subTree in hashs)
 			{
 				typeVal = "HashKey";
 				Parse_kai(subTree.Key, sb, nextDepth, typeVal);
@@ -154,7 +154,7 @@ public class ObjectDumper : MonoBehaviour
 			Array arrays = (Array)tree;
 			sb.Append("Array(" + arrays.Length + "){");
 			sb.Append("\t【");
-			foreach (object subTree in (Array)tree)
+			foreach (object subTree in arrays)
 			{
 				Parse_kai(subTree, sb, nextDepth, typeVal);
 			}

@@ -258,17 +258,13 @@ public class PMNumberManager : PMOneDrawMeshManagerBase
 
 		foreach( KeyValuePair< string, List<EffPlayerParam> > effValue in m_PLayerList ){  // アニメデータ名単位
 			foreach( EffPlayerParam eppValue in effValue.Value ){ // アニメデータ名単位の複数のエフェクト管理情報単位。
-				bool isUpdate = false;  ///< このエフェクト管理情報が更新されたか（コマ送りされたか）。
-				isUpdate = true;
-				if (isUpdate) {
-					bool ishit = false;
-					/// コマを更新する。
-					_updateFrame( eppValue );
+				bool ishit = false;
+				/// コマを更新する。
+				_updateFrame( eppValue );
 
-					/// 更新フラグを立てる。
-					if( keyUpdateMap.TryGetValue(effValue.Key, out ishit) == false ){
-						keyUpdateMap.Add( effValue.Key, true );
-					}
+				/// 更新フラグを立てる。
+				if( keyUpdateMap.TryGetValue(effValue.Key, out ishit) == false ){
+					keyUpdateMap.Add( effValue.Key, true );
 				}
 			}
 		}
